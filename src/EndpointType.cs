@@ -1,0 +1,11 @@
+namespace SolraRex.IntervalChart
+{
+    /// <summary>
+    /// Starts at 1, so default(EndpointType) is neither value and fails validation.
+    /// </summary>
+    public enum EndpointType
+    {
+        Open = 1, // note: open endpoint. 
+        Closed
+    }
+}
