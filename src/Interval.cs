@@ -41,7 +41,7 @@ namespace SolraRex.IntervalChart
         private double _scale;
         /// <summary>
         /// Pixels per unit; changing it changes ActualWidth but not the left offset's inputs, so
-        /// both names are raised.
+        /// both names are raised. Every refresh sets it, so Description is raised here too.
         /// </summary>
         internal double Scale
         {
@@ -51,6 +51,7 @@ namespace SolraRex.IntervalChart
                 _scale = value;
                 OnPropertyChanged("Scale");
                 OnPropertyChanged("ActualWidth");
+                OnPropertyChanged("Description");
             }
         }
 

@@ -13,7 +13,7 @@ namespace SolraRex.IntervalChart
         /// end.
         /// </summary>
         public static DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(double), typeof(IntervalEndpoint), new FrameworkPropertyMetadata(0d, InnerPropertyChanged), IsValueValid);
-        public static DependencyProperty EndpointTypeProperty = DependencyProperty.Register("Endpoint", typeof(EndpointType), typeof(IntervalEndpoint), new FrameworkPropertyMetadata(EndpointType.Open, InnerPropertyChanged), IsEndpointTypeValid);
+        public static DependencyProperty EndpointTypeProperty = DependencyProperty.Register("EndpointType", typeof(EndpointType), typeof(IntervalEndpoint), new FrameworkPropertyMetadata(EndpointType.Open, InnerPropertyChanged), IsEndpointTypeValid);
 
         public double Value
         {

@@ -1,5 +1,7 @@
 using System;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Xunit;
@@ -38,6 +40,35 @@ namespace SolraRex.IntervalChart.Tests
                 Assert.False(first.Right.DisplayValue);
                 Assert.False(second.Left.DisplayValue);
                 Assert.True(second.Right.DisplayValue);
+            });
+        }
+
+        [Fact]
+        public void EndpointEditRescalesAndReachesBindings()
+        {
+            Sta.Run(delegate()
+            {
+                Interval first = IntervalTests.Make(0, EndpointType.Closed, 5, EndpointType.Closed);
+                Interval second = IntervalTests.Make(5, EndpointType.Open, 10, EndpointType.Open);
+                HIntervalChart chart = new HIntervalChart();
+                chart.Items.Add(first);
+                chart.Items.Add(second);
+                chart.Measure(new Size(300, 160));
+                chart.Arrange(new Rect(0, 0, 300, 160));
+                TextBlock description = new TextBlock();
+                description.SetBinding(TextBlock.TextProperty, new Binding("Description") { Source = second });
+                TextBlock type = new TextBlock();
+                type.SetBinding(TextBlock.TextProperty, new Binding("EndpointType") { Source = second.Right });
+
+                // The range grows from 0..10 to 0..20, so 30 pixels a unit become 15.
+                second.Right.Value = 20;
+                second.Right.EndpointType = EndpointType.Closed;
+
+                Assert.Equal(75D, first.ActualWidth);
+                Assert.Equal(75D, second.ActualMargin.Left);
+                Assert.Equal(225D, second.ActualWidth);
+                Assert.Equal("(5, 20>", description.Text);
+                Assert.Equal("Closed", type.Text);
             });
         }
 
