@@ -53,14 +53,14 @@ namespace SolraRex.IntervalChart
 
             INotifyCollectionChanged collectionNotifier = this.Items;
             
-            // Refresh runs before new items get the channel, so it works from values only; a
-            // non-Interval item makes the cast throw.
+            // Refresh runs before new items get the channel, so it works from values only; items
+            // that are not an Interval are skipped, as Refresh skips them.
             collectionNotifier.CollectionChanged += delegate(object s, NotifyCollectionChangedEventArgs e)
             {
                 this.Refresh();
                 if (e.NewItems != null)
                 {
-                    foreach (Interval interval in e.NewItems)
+                    foreach (Interval interval in e.NewItems.OfType<Interval>())
                     {
                         interval.MessageChannel = _messageChannel;
                     }
