@@ -211,18 +211,18 @@ namespace SolraRex.IntervalChart
         /// </summary>
         private static void EndpointPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            Interval sndr = (Interval)sender;
-            if (sndr.MessageChannel != null)
-                sndr.MessageChannel.SendMessage(new RefreshMessage());
+            Interval interval = (Interval)sender;
+            if (interval.MessageChannel != null)
+                interval.MessageChannel.SendMessage(new RefreshMessage());
             if (e.NewValue != null)
-                ((IntervalEndpoint)e.NewValue).MessageChannel = ((Interval)sender).MessageChannel;
+                ((IntervalEndpoint)e.NewValue).MessageChannel = interval.MessageChannel;
         }
 
         private static void ShiftPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            Interval sndr = (Interval)sender;
-            if (sndr.MessageChannel != null)
-                sndr.MessageChannel.SendMessage(new RefreshMessage());
+            Interval interval = (Interval)sender;
+            if (interval.MessageChannel != null)
+                interval.MessageChannel.SendMessage(new RefreshMessage());
         }
     }
     
