@@ -5,7 +5,7 @@ namespace SolraRex.IntervalChart
     /// </summary>
     public enum EndpointType
     {
-        Open = 1, // note: open endpoint. 
+        Open = 1,
         Closed
     }
 }
